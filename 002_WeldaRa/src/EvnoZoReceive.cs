@@ -1,0 +1,406 @@
+using System;
+
+namespace WeldaRa
+{
+    /// <summary>
+    /// Waits on the shared port for a cue packet and answers each received packet with ACK or NAK,
+    /// reporting every outcome through a callback.
+    /// </summary>
+    public class EvnoZoReceive : EvnoZoBase
+    {
+        ///////////////////////////////////////////////
+    // constant
+        public const int CTR = 1;
+        public const int SPR = 2;
+        public const int FTR = 3;
+        public const int SE = 4;
+        public const int CR = 5;
+
+        public const int Accept = 3;
+
+        public const int FormatId = 4;
+        public const int Line = 1;
+        public const int Qc = 2;
+        public const int Repair = 4;
+        public const int TestNg = 2;
+        public const int TestOk = 1;
+
+        public const string LOG_FILENAME = "SendLog.txt";
+
+
+        ///////////////////////////////////////////////
+    // dynamic
+        private bool processing;
+        public EvnoZoReceive.WaitMode currentWaitMode;
+
+        /// <summary>
+        /// These flags can suppress ACK or NAK replies altogether, for example when the other side
+        /// must not get one.
+        /// </summary>
+        private bool isExecuteReplyOk = true;
+        private bool isExecuteReplyRetry = true;
+
+        public EvnoZoReceive(
+            bool flgIsExecuteReplyOk,
+            bool flgIsExecuteReplyRetry
+            )
+        {
+            this.isExecuteReplyOk = flgIsExecuteReplyOk;
+            this.isExecuteReplyRetry = flgIsExecuteReplyRetry;
+        }
+        
+        /////////////////////////////////////////////////////////////
+    // static
+        public static int packetId = 0;
+
+        ///////////////////////////////////
+        // RecevingStartInspectionCue のためのハンドリング ここから
+
+    public delegate void ReceivedMessageFromHandlingForRecevingStartInspectionCue(
+        bool hasReceivedStartInspectionCue,
+        string errormsg);
+
+    /// <summary>
+    /// Blocks the calling thread until a matching cue arrives or the stop method clears the
+    /// processing flag.
+    /// </summary>
+    public void startHandlingForRecevingStartInspectionCue(
+        string comPortName,
+        int baudrate,
+        string outputlogpath,
+        EvnoZoReceive.ReceivedMessageFromHandlingForRecevingStartInspectionCue Callback,
+        EvnoZoReceive.WaitMode waitMode
+        )
+    {
+        System.Console.WriteLine("---------------------------- startHandlingForRecevingStartInspectionCue start----------------------------");
+
+        // 入力チェック
+        if (comPortName == null || comPortName == "")
+        {
+            // Returns before setup, so no teardown is owed on this path.
+            Callback(false, "ComPortName is empty.");
+            return;
+        }
+
+        if (
+            !setup(
+                comPortName,
+                baudrate,
+                outputlogpath
+            )
+        )
+        {
+            // setup has already raised the reference count, and this path returns without
+            // teardown.
+            Callback(false, " Cannot Open Serial Port.");
+            return;
+        }
+
+        currentWaitMode = waitMode;
+        int errCnt = 0;
+        this.processing = true;
+        int count = 0;
+        while (this.processing)
+        {
+
+            System.Console.WriteLine("********************************** count = " + count);
+            count ++;
+            // 受信
+            GarvaNor.Packet packet = new GarvaNor.Packet();
+            
+                    System.Console.WriteLine("prev sSerialPort.Recv");
+            // A timeout of -1 is passed, so this call does not return until data arrives or the
+            // port fails.
+            GarvaNor.Result result_recv
+                = sSerialPort.Recv(ref packet, -1);
+    
+                    System.Console.WriteLine("after sSerialPort.Recv");
+            GarvaNor.Error error_type
+                = result_recv.GetErrorType();
+            // On an invalid port the loop keeps going and calls Recv again, so the callback may
+            // fire repeatedly until stop is called.
+            if (error_type
+                == GarvaNor.Error.ERROR_INVALID_SERIAL_PORT)
+            {
+                // (1.5) 解析エラー時
+                Callback(
+                    false,
+                    "Invalid Serial Port." + result_recv.GetErrorType()
+                    + " : " + result_recv.GetMsg()
+                );
+            }
+            else if (
+                error_type
+                >= GarvaNor.Error.ERROR_ON_RECVED_PACKET
+                || error_type
+                    == GarvaNor.Error.ERROR_LOST_PACKET_DATA
+            )
+            {
+                // Damaged or lost packets get no reply; the bad packet is dropped and receiving
+                // continues with the next one in the buffer.
+                System.Console.WriteLine("Retry Recieve...");
+                if (sLogFile != null)
+                {
+                    sLogFile.WriteLine("Retry Recieve...");
+                    sLogFile.WriteLine(
+                        "Error Type : " + error_type
+                    );
+                    sLogFile.WriteLine(result_recv.GetMsg());
+                }
+
+                // (1) 受信したパケットを破棄し, バッファ内の他のパケットの先頭にポインタを移動させる
+                bool flag = sSerialPort.DiscardCurrentPacket();
+                if (flag)
+                {
+                    // リトライ回数を加算
+                    errCnt++;
+
+                }
+                else
+                {
+                    // If the packet cannot be discarded the loop still continues, so the same
+                    // error can be reported again.
+                    Callback(
+                        false,
+                        "Cannot Retry Recieve." + result_recv.GetErrorType()
+                        + " : " + result_recv.GetMsg()
+                    );
+                }
+            }
+            else if (
+                error_type == GarvaNor.Error.ERROR_TOO_SHORT_PACKET_DATA
+                || error_type
+                    == GarvaNor.Error.ERROR_TOO_LARGE_PACKET_DATA
+            )
+            {
+                // (1.5) サイズ長エラー時
+                string replyerrormsg_ts = "";
+                // The id and retry fields cannot be read from a packet of the wrong size, so -2 is
+                // sent in their place.
+                this.reply(
+                    out replyerrormsg_ts, -2, -2,
+                    (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK
+                );
+                Callback(
+                   false,
+                   "Fail to Recv Packet." + result_recv.GetErrorType()
+                    + " : " + result_recv.GetMsg()
+                );
+            }
+            else if (error_type != GarvaNor.Error.ERROR_NONE)
+            {
+                // (2) 受信したパケットが解析できない場合
+                string replyerrormsg_undefined = "";
+                this.reply(
+                    out replyerrormsg_undefined, -2, -2,
+                    (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK
+                );
+                Callback(
+                    false,
+                    "Unexpected Case." + result_recv.GetErrorType()
+                    + " : " + result_recv.GetMsg()
+                );
+            }
+            else
+            {
+                // (3) 受信したパケットが解析できた場合
+                System.Console.WriteLine("Recv : " + packet + "ErrorCount : " + errCnt);
+                if (sLogFile != null)
+                {
+                    sLogFile.WriteLine(packet + "ErrorCount : " + errCnt);
+                }
+
+                // 解析された受信パケットの formatId して処理を分ける
+                if (packet.formatId == (int)GarvaNor.Packet.FORMAT.DATA_TST)
+                {
+                    // (3.1) 受信したパケットが TST の場合
+                    // TST の EntryData から値を取り出す
+                    GarvaNor.TestStatus testStatus
+                        = (GarvaNor.TestStatus)packet.mainData;
+
+                    int rxPacketId = testStatus.packetId;
+                    int rxRetryCount = testStatus.retryCount;
+                    int rxTargetId = testStatus.targetId;
+                    int rxTestId = testStatus.testId;
+                    uint rxTestSequenceId = testStatus.testSequenceId;
+                    int rxTestStatusId = testStatus.testStatusId;
+                    int rxErrorCodeSize = testStatus.errorCodeSize;
+
+                    // 受信したパケットで処理を分ける
+                    bool flgIsWaitForStartInspection = false;
+                    if (waitMode == WaitMode.StartInspection)
+                    {
+                        // In StartInspection mode only the sequence id is checked; test id and
+                        // status id are ignored.
+                        if (rxTestSequenceId == 0xFFFFFFF0)
+                        {
+                            // Startの場合に ACKを返す
+                            flgIsWaitForStartInspection = true;
+                        }
+                    }else if (waitMode == WaitMode.CloseShieldBoxDialog)
+                    {
+                        // All three fields must match to count as the shield-box close cue.
+                        if (
+                            (rxTestId == 18) &&
+                            (rxTestSequenceId == 0x10000001) &&
+                            (rxTestStatusId == 0x1)
+                        )
+                        {
+                            flgIsWaitForStartInspection = true;
+                        }
+                    }
+
+                    string replyerrormsg = "";
+                    if (flgIsWaitForStartInspection)
+                    {
+                        // (OK)受信したパケットの必要なデータを取り出して, 受信完了を伝えるパケットReplyを返信する。
+                        this.reply(
+                            out replyerrormsg, rxPacketId, rxRetryCount,
+                            (int)GarvaNor.TestStatus.CONTENT.ReplyState.ACK
+                        );
+                        // The ACK goes out before the callback, so the peer is answered even if
+                        // the callback throws.
+                        Callback(true, null);
+                        // 検査開始キューが来たので、ループを抜けたい
+                        this.processing = false;
+                    }
+                    else
+                    {
+                        // (NG)受信したパケットの必要なデータを取り出して, 受信完了を伝えるパケットReplyを返信する。
+                        this.reply(
+                            out replyerrormsg, rxPacketId, rxRetryCount,
+                            (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK
+                        );
+                        // A well-formed packet that is not the expected cue gets a NAK carrying
+                        // its own ids, and waiting goes on.
+                        Callback(false, "retry");
+                    }
+                }
+                else if (
+                    packet.formatId == (int)GarvaNor.Packet.FORMAT.DATA_TRC
+                )
+                {
+                    // (3.2) 受信したパケットが TRC の場合(今回は想定していないが、実装しました。)
+                    // TRC の EntryData から値を取り出す
+                    GarvaNor.TestTrace testTrace
+                        = (GarvaNor.TestTrace)packet.mainData;
+                }
+                else
+                {
+                    // (3.3) 上記以外
+                    string replyerrormsg_undefined = "";
+                    // Unknown formats get a NAK with -2 ids, the same as a packet that cannot be
+                    // parsed.
+                    this.reply(
+                        out replyerrormsg_undefined, -2, -2,
+                        (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK
+                    );
+                    Callback(false, "Unknown FormatId.");
+                }
+            }
+        }
+
+        // Reached only once processing is cleared, either by a matched cue or by the stop method.
+        System.Console.WriteLine("Recieve Test Done.");
+
+        // 終了処理
+        teardown();
+        System.Console.WriteLine("---------------------------- startHandlingForRecevingStartInspectionCue end ----------------------------");
+    }
+
+    /// <summary>
+    /// Closing the port is meant to end the blocking Recv; the port field is not nulled here, and
+    /// teardown in the loop closes it again when the count reaches zero.
+    /// </summary>
+    public void stopHandlingForRecevingStartInspectionCue(
+
+    )
+    {
+        if (sSerialPort != null)
+        {
+            sSerialPort.Close();
+        }
+        this.processing = false;
+    }
+
+    // RecevingStartInspectionCue のためのハンドリング ここまで
+    ///////////////////////////////////
+
+    public bool reply(
+            out string errormsg,
+            int argTargetPacketId,
+            int argTargetRetryCount,
+            int argReplyStatus
+        )
+    {
+        errormsg = "";
+        if (argReplyStatus == (int)GarvaNor.TestStatus.CONTENT.ReplyState.ACK && !isExecuteReplyOk)
+        {
+            System.Console.WriteLine("[NOTICE] isExecuteReplyOk is false.");
+            return false;
+        }
+        else if (argReplyStatus == (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK && !isExecuteReplyRetry)
+        {
+            // The message names the ACK flag even though this branch is the NAK flag check.
+            System.Console.WriteLine("[NOTICE] isExecuteReplyOk is false.");
+            return false;
+        }
+
+            // Get Data
+            GarvaNor.Reply testReply = new GarvaNor.Reply();
+            GarvaNor.Result result_measure = testReply.SetEntry(
+                argTargetPacketId,
+                argTargetRetryCount,
+                argReplyStatus
+            );
+
+            if (
+                result_measure.GetErrorType()
+                != GarvaNor.Error.ERROR_NONE
+            )
+            {
+                errormsg = "Fail to Get Main Data "
+                    + result_measure.GetErrorType() + " : " + result_measure.GetMsg();
+                return false;
+            }
+
+            // Get Packet
+            GarvaNor.Packet packet
+                = new GarvaNor.Packet();
+            GarvaNor.Result result_setEntry
+                = packet.SetEntry(testReply);
+            if (
+                result_setEntry.GetErrorType()
+                != GarvaNor.Error.ERROR_NONE
+            )
+            {
+                errormsg = "Fail to Get Send Packet. "
+                    + result_setEntry.GetErrorType() + " : " + result_setEntry.GetMsg();
+                return false;
+            }
+
+            // Send Packet
+            GarvaNor.Result result_send
+                = sSerialPort.Send(packet);
+
+            Console.WriteLine("Send : " + packet);
+            if (
+                result_send.GetErrorType()
+                != GarvaNor.Error.ERROR_NONE
+            )
+            {
+                errormsg = "Fail to Send Packet. "
+                    + result_send.GetErrorType() + " : " + result_send.GetMsg();
+                return false;
+            }
+
+        return true;
+    }
+
+    public enum WaitMode
+    {
+        StartInspection = 0,
+        CloseShieldBoxDialog = 1
+    }
+    }
+}
