@@ -222,7 +222,7 @@ namespace WeldaRa
 
             if (
                 result_measure.GetErrorType()
-                != GarvaNor.Error.ERROR_NONE
+                != GarvaNor.Error.None
             )
             {
                 errormsg = "Fail to Get Main Data "
@@ -240,7 +240,7 @@ namespace WeldaRa
                 = packet.SetEntry(testTrace);
             if (
                 result_setEntry.GetErrorType()
-                != GarvaNor.Error.ERROR_NONE
+                != GarvaNor.Error.None
             )
             {
                 errormsg = "Fail to Get Send Packet. "
@@ -262,7 +262,7 @@ namespace WeldaRa
             }
             if (
                 result_send.GetErrorType()
-                != GarvaNor.Error.ERROR_NONE
+                != GarvaNor.Error.None
             )
             {
                 errormsg = "Fail to Send Packet. "

@@ -120,7 +120,7 @@ namespace WeldaRa
             // On an invalid port the loop keeps going and calls Recv again, so the callback may
             // fire repeatedly until stop is called.
             if (error_type
-                == GarvaNor.Error.ERROR_INVALID_SERIAL_PORT)
+                == GarvaNor.Error.SerialPortError)
             {
                 // (1.5) 解析エラー時
                 Callback(
@@ -131,9 +131,9 @@ namespace WeldaRa
             }
             else if (
                 error_type
-                >= GarvaNor.Error.ERROR_ON_RECVED_PACKET
+                >= GarvaNor.Error.IncorrectCheckSum
                 || error_type
-                    == GarvaNor.Error.ERROR_LOST_PACKET_DATA
+                    == GarvaNor.Error.PacketBroken
             )
             {
                 // Damaged or lost packets get no reply; the bad packet is dropped and receiving
@@ -168,9 +168,7 @@ namespace WeldaRa
                 }
             }
             else if (
-                error_type == GarvaNor.Error.ERROR_TOO_SHORT_PACKET_DATA
-                || error_type
-                    == GarvaNor.Error.ERROR_TOO_LARGE_PACKET_DATA
+                error_type == GarvaNor.Error.IncorrectPacketSize
             )
             {
                 // (1.5) サイズ長エラー時
@@ -179,7 +177,7 @@ namespace WeldaRa
                 // sent in their place.
                 this.reply(
                     out replyerrormsg_ts, -2, -2,
-                    (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK
+                    (int)GarvaNor.Reply.Retry
                 );
                 Callback(
                    false,
@@ -187,13 +185,13 @@ namespace WeldaRa
                     + " : " + result_recv.GetMsg()
                 );
             }
-            else if (error_type != GarvaNor.Error.ERROR_NONE)
+            else if (error_type != GarvaNor.Error.None)
             {
                 // (2) 受信したパケットが解析できない場合
                 string replyerrormsg_undefined = "";
                 this.reply(
                     out replyerrormsg_undefined, -2, -2,
-                    (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK
+                    (int)GarvaNor.Reply.Retry
                 );
                 Callback(
                     false,
@@ -211,7 +209,7 @@ namespace WeldaRa
                 }
 
                 // 解析された受信パケットの formatId して処理を分ける
-                if (packet.formatId == (int)GarvaNor.Packet.FORMAT.DATA_TST)
+                if (packet.formatId == GarvaNor.TestStatus.FormatId)
                 {
                     // (3.1) 受信したパケットが TST の場合
                     // TST の EntryData から値を取り出す
@@ -256,7 +254,7 @@ namespace WeldaRa
                         // (OK)受信したパケットの必要なデータを取り出して, 受信完了を伝えるパケットReplyを返信する。
                         this.reply(
                             out replyerrormsg, rxPacketId, rxRetryCount,
-                            (int)GarvaNor.TestStatus.CONTENT.ReplyState.ACK
+                            (int)GarvaNor.Reply.Ok
                         );
                         // The ACK goes out before the callback, so the peer is answered even if
                         // the callback throws.
@@ -269,7 +267,7 @@ namespace WeldaRa
                         // (NG)受信したパケットの必要なデータを取り出して, 受信完了を伝えるパケットReplyを返信する。
                         this.reply(
                             out replyerrormsg, rxPacketId, rxRetryCount,
-                            (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK
+                            (int)GarvaNor.Reply.Retry
                         );
                         // A well-formed packet that is not the expected cue gets a NAK carrying
                         // its own ids, and waiting goes on.
@@ -277,7 +275,7 @@ namespace WeldaRa
                     }
                 }
                 else if (
-                    packet.formatId == (int)GarvaNor.Packet.FORMAT.DATA_TRC
+                    packet.formatId == GarvaNor.TestTrace.FormatId
                 )
                 {
                     // (3.2) 受信したパケットが TRC の場合(今回は想定していないが、実装しました。)
@@ -293,7 +291,7 @@ namespace WeldaRa
                     // parsed.
                     this.reply(
                         out replyerrormsg_undefined, -2, -2,
-                        (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK
+                        (int)GarvaNor.Reply.Retry
                     );
                     Callback(false, "Unknown FormatId.");
                 }
@@ -334,12 +332,12 @@ namespace WeldaRa
         )
     {
         errormsg = "";
-        if (argReplyStatus == (int)GarvaNor.TestStatus.CONTENT.ReplyState.ACK && !isExecuteReplyOk)
+        if (argReplyStatus == (int)GarvaNor.Reply.Ok && !isExecuteReplyOk)
         {
             System.Console.WriteLine("[NOTICE] isExecuteReplyOk is false.");
             return false;
         }
-        else if (argReplyStatus == (int)GarvaNor.TestStatus.CONTENT.ReplyState.NAK && !isExecuteReplyRetry)
+        else if (argReplyStatus == (int)GarvaNor.Reply.Retry && !isExecuteReplyRetry)
         {
             // The message names the ACK flag even though this branch is the NAK flag check.
             System.Console.WriteLine("[NOTICE] isExecuteReplyOk is false.");
@@ -356,7 +354,7 @@ namespace WeldaRa
 
             if (
                 result_measure.GetErrorType()
-                != GarvaNor.Error.ERROR_NONE
+                != GarvaNor.Error.None
             )
             {
                 errormsg = "Fail to Get Main Data "
@@ -371,7 +369,7 @@ namespace WeldaRa
                 = packet.SetEntry(testReply);
             if (
                 result_setEntry.GetErrorType()
-                != GarvaNor.Error.ERROR_NONE
+                != GarvaNor.Error.None
             )
             {
                 errormsg = "Fail to Get Send Packet. "
@@ -386,7 +384,7 @@ namespace WeldaRa
             Console.WriteLine("Send : " + packet);
             if (
                 result_send.GetErrorType()
-                != GarvaNor.Error.ERROR_NONE
+                != GarvaNor.Error.None
             )
             {
                 errormsg = "Fail to Send Packet. "
