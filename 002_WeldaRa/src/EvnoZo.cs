@@ -190,9 +190,10 @@ namespace WeldaRa
 
             if (!setup(comPortName, baudrate, outputlogpath))
             {
-                // setup has already raised the reference count here, so this path leaves it one
-                // higher with no teardown.
+                // setup has already raised the reference count here, so teardown lowers it again
+                // and drops the unopened port.
                 errormsg = " Cannot Open Serial Port.";
+                teardown();
                 return false;
             }
 

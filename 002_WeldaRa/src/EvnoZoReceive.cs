@@ -90,8 +90,8 @@ namespace WeldaRa
             )
         )
         {
-            // setup has already raised the reference count, and this path returns without
-            // teardown.
+            // setup has already raised the reference count, so teardown lowers it again.
+            teardown();
             Callback(false, " Cannot Open Serial Port.");
             return;
         }
@@ -339,8 +339,7 @@ namespace WeldaRa
         }
         else if (argReplyStatus == (int)GarvaNor.Reply.Retry && !isExecuteReplyRetry)
         {
-            // The message names the ACK flag even though this branch is the NAK flag check.
-            System.Console.WriteLine("[NOTICE] isExecuteReplyOk is false.");
+            System.Console.WriteLine("[NOTICE] isExecuteReplyRetry is false.");
             return false;
         }
 

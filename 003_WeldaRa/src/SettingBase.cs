@@ -109,9 +109,9 @@ namespace WeldaRa
         /// <returns>正しいファイル名</returns>
         public String getNextFileName( String dir, String extension, String prefix )
         {
-            // Splitting on both '.' and '\\' makes the last two pieces the bare name and the
-            // extension, e.g. "d\\Setting_07.xml" gives "Setting_07" and "xml".
-            char[] sep = { '.', '\\' };
+            // Splitting on '.', '\\' and the platform's separator makes the last two pieces the
+            // bare name and the extension, e.g. "d\\Setting_07.xml" gives "Setting_07" and "xml".
+            char[] sep = { '.', '\\', Path.DirectorySeparatorChar };
             int max_id = -1;
             string[] fileNames = Directory.GetFiles( dir );
             foreach( String x in fileNames )

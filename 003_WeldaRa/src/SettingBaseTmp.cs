@@ -106,13 +106,13 @@ namespace WeldaRa
         /// <returns>正しいファイル名</returns>
         public String getNextFileName( String dir, String extension, String prefix )
         {
-            char[] sep = { '.', '\\' };
+            char[] sep = { '.', '\\', Path.DirectorySeparatorChar };
             int max_id = -1;
             string[] fileNames = Directory.GetFiles( dir );
             foreach( String x in fileNames )
             {
-                // The last two pieces after splitting on '.' and '\\' are the bare file name and
-                // its extension.
+                // The last two pieces after splitting on '.', '\\' and the platform's separator
+                // are the bare file name and its extension.
                 string[] thernames = x.Split( sep );
                 string filePreNumberWithExtension = thernames[thernames.Length - 2]; //filename = Setting_***.xml
                 if( filePreNumberWithExtension.StartsWith( prefix ) ) //filenameはSetting_で始まるか
