@@ -194,7 +194,7 @@ namespace GarvaNor
 			if(packetSize == Uninitialized ||
 			   formatId == Uninitialized ||
 			   mainData == null ||
-			   mainData.ToString() == string.Empty) {
+			   string.IsNullOrEmpty(mainData.ToString())) {
 				return new Result(Error.Uninitialized, "");
 			}
 			// The sum equals the character sum of "PacketSize+FormatId+MainData" as they appear on
