@@ -314,11 +314,13 @@ namespace WeldaRa
 
     )
     {
+        // Cleared before the port closes, so the loop ends as soon as the closed port returns
+        // from Recv instead of starting another Recv while the close is still under way.
+        this.processing = false;
         if (sSerialPort != null)
         {
             sSerialPort.Close();
         }
-        this.processing = false;
     }
 
     // RecevingStartInspectionCue のためのハンドリング ここまで
