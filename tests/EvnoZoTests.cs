@@ -131,6 +131,23 @@ public class EvnoZoTests
         tester.Close();
     }
 
+    [Theory]
+    [InlineData("!!0021010100101FFFFFFF000000552\r\n")]
+    [InlineData("??0021010100101FFFFFFF000000551\r\n")]
+    public void ADamagedFrameIsDroppedAndTheCueBehindItGetsItsAck(string damaged)
+    {
+        using SerialPair pair = new SerialPair();
+        SerialPortW tester = SerialPair.Open(pair.B);
+        var calls = new ConcurrentQueue<(bool, string)>();
+        Task wait = Wait(pair, new EvnoZoReceive(true, true), EvnoZoReceive.WaitMode.StartInspection, calls);
+
+        SerialPair.WriteRaw(pair.B, damaged + "!!0021010100101FFFFFFF000000551\r\n");
+        Assert.Equal(Reply.Ok, RecvAs<Reply>(tester).replyStatus);
+        Assert.True(wait.Wait(5000));
+        Assert.Equal(new[] { (true, (string)null) }, calls.ToArray());
+        tester.Close();
+    }
+
     [Fact]
     public void TheShieldBoxCueEndsItsWait()
     {

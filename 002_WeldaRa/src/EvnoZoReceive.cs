@@ -149,7 +149,10 @@ namespace WeldaRa
                 }
 
                 // (1) 受信したパケットを破棄し, バッファ内の他のパケットの先頭にポインタを移動させる
-                bool flag = sSerialPort.DiscardCurrentPacket();
+                // Recv leaves the rest of the frame in the buffer only for PacketBroken; any other
+                // damaged frame was read to its CRLF and is discarded already.
+                bool flag = error_type != GarvaNor.Error.PacketBroken
+                    || sSerialPort.DiscardCurrentPacket();
                 if (flag)
                 {
                     // リトライ回数を加算
