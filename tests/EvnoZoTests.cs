@@ -188,6 +188,19 @@ public class EvnoZoTests
     }
 
     [Fact]
+    public void ALostPortEndsTheWait()
+    {
+        SerialPair pair = new SerialPair();
+        var calls = new ConcurrentQueue<(bool, string)>();
+        Task wait = Wait(pair, new EvnoZoReceive(true, true), EvnoZoReceive.WaitMode.StartInspection, calls);
+
+        pair.Dispose();
+        Assert.True(wait.Wait(5000));
+        Assert.StartsWith("Invalid Serial Port.SerialPortError", Assert.Single(calls).Item2);
+        Assert.False(EvnoZoBase.isOpening());
+    }
+
+    [Fact]
     public void ReplySendsNothingWhenItsFlagIsOff()
     {
         TextWriter console = Console.Out;

@@ -9,6 +9,7 @@ public class SerialPortWTests
     [InlineData("TestStatus")]
     [InlineData("TestTrace")]
     [InlineData("ReplyEmpty")]
+    [InlineData("LongTrace")]
     public void APacketSentIsDecodedIntoItsClass(string name)
     {
         using SerialPair pair = new SerialPair();

@@ -200,8 +200,9 @@ namespace GarvaNor
 			// The sum equals the character sum of "PacketSize+FormatId+MainData" as they appear on
 			// the wire, without building that string. Example: size 0x77 and format 4 sum "77" and
 			// "4", then add three '0' for the padding.
-			checkSum = CheckSum.GetFromDigit(FixedDigitNum, packetSize, formatId)
-				+ CheckSum.GetFromString(mainData.ToString());
+			// Each part is masked on its own, so the total is masked again to match the receiver.
+			checkSum = (CheckSum.GetFromDigit(FixedDigitNum, packetSize, formatId)
+				+ CheckSum.GetFromString(mainData.ToString())) & 0xffff;
 			return new Result(Error.None, "");
 		}
 

@@ -38,8 +38,17 @@ namespace WeldaRa
             if (sLogFile == null
                 && outputlogpath != null && outputlogpath != "")
             {
-                sLogFile = new System.IO.StreamWriter(
-                    outputlogpath, true, System.Text.Encoding.UTF8);
+                try
+                {
+                    sLogFile = new System.IO.StreamWriter(
+                        outputlogpath, true, System.Text.Encoding.UTF8);
+                }
+                catch
+                {
+                    // The count is already raised, so it is lowered again before the error goes on.
+                    teardown();
+                    throw;
+                }
             }
 
             return true;

@@ -61,8 +61,8 @@ namespace WeldaRa
         string errormsg);
 
     /// <summary>
-    /// Blocks the calling thread until a matching cue arrives or the stop method clears the
-    /// processing flag.
+    /// Blocks the calling thread until a matching cue arrives, the port fails or the stop method
+    /// clears the processing flag.
     /// </summary>
     public void startHandlingForRecevingStartInspectionCue(
         string comPortName,
@@ -117,8 +117,7 @@ namespace WeldaRa
                     System.Console.WriteLine("after sSerialPort.Recv");
             GarvaNor.Error error_type
                 = result_recv.GetErrorType();
-            // On an invalid port the loop keeps going and calls Recv again, so the callback may
-            // fire repeatedly until stop is called.
+            // An invalid port does not recover, so the wait ends here as it does on stop.
             if (error_type
                 == GarvaNor.Error.SerialPortError)
             {
@@ -128,6 +127,7 @@ namespace WeldaRa
                     "Invalid Serial Port." + result_recv.GetErrorType()
                     + " : " + result_recv.GetMsg()
                 );
+                this.processing = false;
             }
             else if (
                 error_type
@@ -259,6 +259,14 @@ namespace WeldaRa
                             out replyerrormsg, rxPacketId, rxRetryCount,
                             (int)GarvaNor.Reply.Ok
                         );
+                        // A reply that failed to go out leaves a message, one that its flag
+                        // suppressed leaves none. Without its ACK the tester sends the cue again,
+                        // so waiting goes on.
+                        if (replyerrormsg != "")
+                        {
+                            Callback(false, replyerrormsg);
+                            continue;
+                        }
                         // The ACK goes out before the callback, so the peer is answered even if
                         // the callback throws.
                         Callback(true, null);
@@ -301,7 +309,8 @@ namespace WeldaRa
             }
         }
 
-        // Reached only once processing is cleared, either by a matched cue or by the stop method.
+        // Reached only once processing is cleared, by a matched cue, an invalid port or the stop
+        // method.
         System.Console.WriteLine("Recieve Test Done.");
 
         // 終了処理
