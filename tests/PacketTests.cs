@@ -37,18 +37,13 @@ public class PacketTests
                 "JIG", "SN", 2, "S1", 3, "E01");
             message = ext;
             break;
-        case "LongTrace":
-            // 501 'z' bring MainData's character sum just under 0x10000, and the size and format
-            // id push the frame's sum past it.
-            TestTrace longTrace = new TestTrace();
-            result = longTrace.SetEntry(5, 1, 2, 0x1E, TestTrace.Line, TestTrace.TestNg, "E1", "V1", "A", "B", "V2", "C",
-                "D", "JIG", "SN", 3, "EMS", 501, new string('z', 501));
-            message = longTrace;
-            break;
         default:
+            // "LongTrace": 501 'z' bring MainData's character sum just under 0x10000, and the size
+            // and format id push the frame's sum past it.
+            string extended = name == "LongTrace" ? new string('z', 501) : "X.Y+";
             TestTrace trace = new TestTrace();
             result = trace.SetEntry(5, 1, 2, 0x1E, TestTrace.Line, TestTrace.TestNg, "E1", "V1", "A", "B", "V2", "C", "D",
-                "JIG", "SN", 3, "EMS", 4, "X.Y+");
+                "JIG", "SN", 3, "EMS", extended.Length, extended);
             message = trace;
             break;
         }
