@@ -329,7 +329,7 @@ namespace GarvaNor
 			}
 			// Each format ID maps to one DataFormat class; mainData is replaced only after that
 			// class decodes successfully.
-			if(formatId == 0) {
+			if(formatId == Reply.FormatId) {
 				Reply reply = new Reply();
 				Result result = reply.SetEntryFromString(packetMainDataS);
 				if(result.GetErrorType() != Error.None) {
@@ -343,14 +343,14 @@ namespace GarvaNor
 					return result;
 				}
 				mainData = testStatus;
-			} else if(formatId == 2) {
+			} else if(formatId == TestLog.FormatId) {
 				TestLog testLog = new TestLog();
 				Result result = testLog.SetEntryFromString(packetMainDataS);
 				if(result.GetErrorType() != Error.None) {
 					return result;
 				}
 				mainData = testLog;
-			} else if(formatId == 3) {
+			} else if(formatId == TestLogExt.FormatId) {
 				TestLogExt testLog = new TestLogExt();
 				Result result = testLog.SetEntryFromString(packetMainDataS);
 				if(result.GetErrorType() != Error.None) {

@@ -22,9 +22,9 @@ namespace GarvaNor
 		}
 
 		internal override void Clear(){
-			targetPacketId = -1;
-			targetRetryCount = -1;
-			replyStatus = -1;
+			targetPacketId = Uninitialized;
+			targetRetryCount = Uninitialized;
+			replyStatus = Uninitialized;
 		}
 
 		public Result SetEntry(int argTargetPacketId, int argTargetRetryCount, int argReplyStatus){

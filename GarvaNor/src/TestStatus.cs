@@ -113,15 +113,15 @@ namespace GarvaNor
 		/// </summary>
 		internal override void Clear()
 		{
-			packetId = -1;
-			retryCount = -1;
-			targetId = -1;
-			testId = -1;
+			packetId = Uninitialized;
+			retryCount = Uninitialized;
+			targetId = Uninitialized;
+			testId = Uninitialized;
 			// The sequence counter is unsigned, so its "not set" marker is UInt32.MaxValue instead
 			// of -1. That value therefore can never be sent.
 			testSequenceId = UInt32.MaxValue;
-			testStatusId = -1;
-			errorCodeSize = -1;
+			testStatusId = Uninitialized;
+			errorCodeSize = Uninitialized;
 			errorCode = string.Empty;
 		}
 
@@ -170,8 +170,8 @@ namespace GarvaNor
 		internal override int GetDataSize()
 		{
 			// Only the error code varies in length, so its size alone decides the MainData length.
-			if(errorCodeSize == -1) {
-				return -1;
+			if(errorCodeSize == Uninitialized) {
+				return Uninitialized;
 			}
 			// 19 is the sum of the fixed widths: 2+1+2+2+8+2+2. Example: a 6-character error code
 			// gives 25.
@@ -189,7 +189,7 @@ namespace GarvaNor
 		///</returns>
 		public override int GetFormatId()
 		{
-			return 1;
+			return FormatId;
 		}
 
 		/*
@@ -206,13 +206,13 @@ namespace GarvaNor
 			string testStatusIdS = string.Empty;
 			string errorCodeSizeS = string.Empty;
 
-			if(packetId == -1
-			   || retryCount == -1
-			   || targetId == -1
-			   || testId == -1
+			if(packetId == Uninitialized
+			   || retryCount == Uninitialized
+			   || targetId == Uninitialized
+			   || testId == Uninitialized
 			   || testSequenceId == UInt32.MaxValue
-			   || testStatusId == -1
-			   || errorCodeSize == -1) {
+			   || testStatusId == Uninitialized
+			   || errorCodeSize == Uninitialized) {
 				return new Result(Error.Uninitialized, "");
 			}
 

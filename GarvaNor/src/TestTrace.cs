@@ -126,12 +126,12 @@ namespace GarvaNor
 		{
 			// These sentinels are what SetMainDataString and GetDataSize test for, so a default
 			// here must stay -1 or those checks stop working.
-			packetId = -1;
-			retryCount = -1;
-			targetId = -1;
-			testId = -1;
-			testKindId = -1;
-			testResult = -1;
+			packetId = Uninitialized;
+			retryCount = Uninitialized;
+			targetId = Uninitialized;
+			testId = Uninitialized;
+			testKindId = Uninitialized;
+			testResult = Uninitialized;
 			errorCode = string.Empty;
 			testerProgramVer = string.Empty;
 			testerSequenceCheckCode = string.Empty;
@@ -141,9 +141,9 @@ namespace GarvaNor
 			dutConfigurationCheckCode = string.Empty;
 			jigNo = string.Empty;
 			pelnonoSerialNo = string.Empty;
-			emsSerialNoSize = -1;
+			emsSerialNoSize = Uninitialized;
 			emsSerialNo = string.Empty;
-			extendedEntrySize = -1;
+			extendedEntrySize = Uninitialized;
 			extendedEntry = string.Empty;
 			// Emptying the built string means a failed SetEntry leaves empty MainData, and
 			// Packet.SetCheckSum rejects empty MainData.
@@ -230,8 +230,8 @@ namespace GarvaNor
 		{
 			// Both variable lengths are needed before a size can be given; -1 is passed on as
 			// Packet.Uninitialized.
-			if(emsSerialNoSize == -1 || extendedEntrySize == -1) {
-				return -1;
+			if(emsSerialNoSize == Uninitialized || extendedEntrySize == Uninitialized) {
+				return Uninitialized;
 			}
 			// 91 is the sum of the fixed widths: 2+1+2+2+1+1+16+8+4+4+8+4+4+16+12 = 85, plus 2 for
 			// the serial number size and 4 for the extended entry size. Example: a 4-character
@@ -252,7 +252,7 @@ namespace GarvaNor
 		{
 			// This must equal FormatId, because Packet compares the received format ID with this
 			// value.
-			return 4;
+			return FormatId;
 		}
 
 		/*
@@ -280,14 +280,14 @@ namespace GarvaNor
 			string extendedEntrySizeS = string.Empty;
 
 			// Any field still at its -1 sentinel means SetEntry was not given a usable value.
-			if(packetId == -1
-			   || retryCount == -1
-			   || targetId == -1
-			   || testId == -1
-			   || testKindId == -1
-			   || testResult == -1
-			   || emsSerialNoSize == -1
-			   || extendedEntrySize == -1) {
+			if(packetId == Uninitialized
+			   || retryCount == Uninitialized
+			   || targetId == Uninitialized
+			   || testId == Uninitialized
+			   || testKindId == Uninitialized
+			   || testResult == Uninitialized
+			   || emsSerialNoSize == Uninitialized
+			   || extendedEntrySize == Uninitialized) {
 				return new Result(Error.Uninitialized, "");
 			}
 

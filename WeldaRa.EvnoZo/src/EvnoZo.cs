@@ -113,7 +113,7 @@ namespace WeldaRa
         )
         {
 
-            // Same as sendDataCR_WA but with the test id fixed at 14 and the test kind at 1.
+            // Same as sendDataCR_WA but with the test id fixed at 14 and the test kind at Line.
             bool ret = sendData(
                 comPortName,
                 baudrate,
@@ -123,7 +123,7 @@ namespace WeldaRa
                 0,
                 targetId,
                 14,
-                1,
+                Line,
                 testResult,
                 errorCode,
                 testerProgramVer,

@@ -109,10 +109,10 @@ namespace WeldaRa
             GarvaNor.Packet packet = new GarvaNor.Packet();
             
                     System.Console.WriteLine("prev sSerialPort.Recv");
-            // A timeout of -1 is passed, so this call does not return until data arrives or the
+            // An Infinite timeout is passed, so this call does not return until data arrives or the
             // port fails.
             GarvaNor.Result result_recv
-                = sSerialPort.Recv(ref packet, -1);
+                = sSerialPort.Recv(ref packet, GarvaNor.SerialPortW.Infinite);
     
                     System.Console.WriteLine("after sSerialPort.Recv");
             GarvaNor.Error error_type
@@ -176,10 +176,10 @@ namespace WeldaRa
             {
                 // (1.5) サイズ長エラー時
                 string replyerrormsg_ts = "";
-                // The id and retry fields cannot be read from a packet of the wrong size, so -2 is
+                // The id and retry fields cannot be read from a packet of the wrong size, so Empty is
                 // sent in their place.
                 this.reply(
-                    out replyerrormsg_ts, -2, -2,
+                    out replyerrormsg_ts, GarvaNor.DataFormat.Empty, GarvaNor.DataFormat.Empty,
                     (int)GarvaNor.Reply.Retry
                 );
                 Callback(
@@ -193,7 +193,7 @@ namespace WeldaRa
                 // (2) 受信したパケットが解析できない場合
                 string replyerrormsg_undefined = "";
                 this.reply(
-                    out replyerrormsg_undefined, -2, -2,
+                    out replyerrormsg_undefined, GarvaNor.DataFormat.Empty, GarvaNor.DataFormat.Empty,
                     (int)GarvaNor.Reply.Retry
                 );
                 Callback(
@@ -233,7 +233,7 @@ namespace WeldaRa
                     {
                         // In StartInspection mode only the sequence id is checked; test id and
                         // status id are ignored.
-                        if (rxTestSequenceId == 0xFFFFFFF0)
+                        if (rxTestSequenceId == GarvaNor.TestStatus.TestStart)
                         {
                             // Startの場合に ACKを返す
                             flgIsWaitForStartInspection = true;
@@ -298,10 +298,10 @@ namespace WeldaRa
                 {
                     // (3.3) 上記以外
                     string replyerrormsg_undefined = "";
-                    // Unknown formats get a NAK with -2 ids, the same as a packet that cannot be
+                    // Unknown formats get a NAK with Empty ids, the same as a packet that cannot be
                     // parsed.
                     this.reply(
-                        out replyerrormsg_undefined, -2, -2,
+                        out replyerrormsg_undefined, GarvaNor.DataFormat.Empty, GarvaNor.DataFormat.Empty,
                         (int)GarvaNor.Reply.Retry
                     );
                     Callback(false, "Unknown FormatId.");
