@@ -37,8 +37,7 @@ namespace GarvaNor
 		/// </summary>
 		public Result Send(Packet argPacket)
 		{
-			Result result = argPacket.Send(this);
-			return result;
+			return argPacket.Send(this);
 		}
 
 		/// <summary>
@@ -51,8 +50,7 @@ namespace GarvaNor
 			if(refPacket == null) {
 				return new Result(Error.Uninitialized, "Return Packet Uninitialized.");
 			}
-			Result result = refPacket.Recv(this, timeout);
-			return result;
+			return refPacket.Recv(this, timeout);
 		}
 
 		/// <summary>

@@ -180,7 +180,7 @@ namespace WeldaRa
                 // sent in their place.
                 this.reply(
                     out replyerrormsg_ts, GarvaNor.DataFormat.Empty, GarvaNor.DataFormat.Empty,
-                    (int)GarvaNor.Reply.Retry
+                    GarvaNor.Reply.Retry
                 );
                 Callback(
                    false,
@@ -194,7 +194,7 @@ namespace WeldaRa
                 string replyerrormsg_undefined = "";
                 this.reply(
                     out replyerrormsg_undefined, GarvaNor.DataFormat.Empty, GarvaNor.DataFormat.Empty,
-                    (int)GarvaNor.Reply.Retry
+                    GarvaNor.Reply.Retry
                 );
                 Callback(
                     false,
@@ -257,7 +257,7 @@ namespace WeldaRa
                         // (OK)受信したパケットの必要なデータを取り出して, 受信完了を伝えるパケットReplyを返信する。
                         this.reply(
                             out replyerrormsg, rxPacketId, rxRetryCount,
-                            (int)GarvaNor.Reply.Ok
+                            GarvaNor.Reply.Ok
                         );
                         // A reply that failed to go out leaves a message, one that its flag
                         // suppressed leaves none. Without its ACK the tester sends the cue again,
@@ -278,7 +278,7 @@ namespace WeldaRa
                         // (NG)受信したパケットの必要なデータを取り出して, 受信完了を伝えるパケットReplyを返信する。
                         this.reply(
                             out replyerrormsg, rxPacketId, rxRetryCount,
-                            (int)GarvaNor.Reply.Retry
+                            GarvaNor.Reply.Retry
                         );
                         // A well-formed packet that is not the expected cue gets a NAK carrying
                         // its own ids, and waiting goes on.
@@ -302,7 +302,7 @@ namespace WeldaRa
                     // parsed.
                     this.reply(
                         out replyerrormsg_undefined, GarvaNor.DataFormat.Empty, GarvaNor.DataFormat.Empty,
-                        (int)GarvaNor.Reply.Retry
+                        GarvaNor.Reply.Retry
                     );
                     Callback(false, "Unknown FormatId.");
                 }
@@ -346,12 +346,12 @@ namespace WeldaRa
         )
     {
         errormsg = "";
-        if (argReplyStatus == (int)GarvaNor.Reply.Ok && !isExecuteReplyOk)
+        if (argReplyStatus == GarvaNor.Reply.Ok && !isExecuteReplyOk)
         {
             System.Console.WriteLine("[NOTICE] isExecuteReplyOk is false.");
             return false;
         }
-        else if (argReplyStatus == (int)GarvaNor.Reply.Retry && !isExecuteReplyRetry)
+        else if (argReplyStatus == GarvaNor.Reply.Retry && !isExecuteReplyRetry)
         {
             System.Console.WriteLine("[NOTICE] isExecuteReplyRetry is false.");
             return false;

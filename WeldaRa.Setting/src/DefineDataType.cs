@@ -14,7 +14,7 @@ namespace WeldaRa
 
         public ExpInt( int value )
         {
-            set( ( int? ) value );
+            set( value );
         }
 
         public void set( string value )
@@ -76,12 +76,12 @@ namespace WeldaRa
 
         public ExpDouble( int value )
         {
-            set( ( int? ) value );
+            set( value );
         }
 
         public ExpDouble( double value )
         {
-            set( ( double? ) value );
+            set( value );
         }
 
         public void set( string value )
