@@ -55,16 +55,16 @@ namespace GarvaNor
 				return new Result(Error.Uninitialized, "");
 			}
 
-			var tmpS1= string.Empty;
-			var tmpS2= string.Empty;
-			var tmpS3= string.Empty;
-			var tmpS4= string.Empty;
+			var formatIdS= string.Empty;
+			var targetPacketIdS= string.Empty;
+			var targetRetryCountS= string.Empty;
+			var replyStatusS= string.Empty;
 
             Result ret;
-		    // The format id is converted only so that its range check can fail the call; tmpS1
+		    // The format id is converted only so that its range check can fail the call; formatIdS
 		    // never reaches the record.
-		    if ((ret = Util.ToString(ref tmpS1, FormatId, 2, "FormatId")).GetErrorType() == Error.None)
-                if ((ret = Util.ToString(ref tmpS4, replyStatus, 2, "ReplyStatus")).GetErrorType() == Error.None){
+		    if ((ret = Util.ToString(ref formatIdS, FormatId, 2, "FormatId")).GetErrorType() == Error.None)
+                if ((ret = Util.ToString(ref replyStatusS, replyStatus, 2, "ReplyStatus")).GetErrorType() == Error.None){
                     // Do Nothing.
                 }else{
                     return ret;
@@ -75,24 +75,24 @@ namespace GarvaNor
 		    // Empty is written as '#' padding of the field's width, so the parser can recognise it
 		    // and get the sentinel back.
 		    if (targetPacketId == Empty) {
-                tmpS2 = "##";
+                targetPacketIdS = "##";
             }
             else{
-                if ((ret = Util.ToString(ref tmpS2, targetPacketId, 2, "TargetPacketId")).GetErrorType() != Error.None){
+                if ((ret = Util.ToString(ref targetPacketIdS, targetPacketId, 2, "TargetPacketId")).GetErrorType() != Error.None){
                     return ret;
                 }
             }
 
             if (targetRetryCount == Empty){
-                tmpS3 = "#";
+                targetRetryCountS = "#";
             }
             else{
-                if ((ret = Util.ToString(ref tmpS3, targetRetryCount, 1, "TargetRetryCount")).GetErrorType() != Error.None){
+                if ((ret = Util.ToString(ref targetRetryCountS, targetRetryCount, 1, "TargetRetryCount")).GetErrorType() != Error.None){
                     return ret;
                 }
             }
 
-		    mainDataString = tmpS2 + tmpS3 + tmpS4;
+		    mainDataString = targetPacketIdS + targetRetryCountS + replyStatusS;
 			return new Result(Error.None, "");
 
 		}

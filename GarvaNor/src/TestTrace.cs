@@ -266,7 +266,7 @@ namespace GarvaNor
 			string targetIdS = string.Empty;
 			string testIdS = string.Empty;
 			string testKindIdS = string.Empty;
-			string testResulttS = string.Empty;
+			string testResultS = string.Empty;
 			string errorCodeS = string.Empty;
 			string testerProgramVerS = string.Empty;
 			string testerSequenceCheckCodeS = string.Empty;
@@ -348,7 +348,7 @@ namespace GarvaNor
 			if((result = Util.ToString(ref testKindIdS, testKindId, 1, "testKindIdS")).GetErrorType() != Error.None) {
 				return result;
 			}
-			if((result = Util.ToString(ref testResulttS, testResult, 1, "testResult")).GetErrorType() != Error.None) {
+			if((result = Util.ToString(ref testResultS, testResult, 1, "testResult")).GetErrorType() != Error.None) {
 				return result;
 			}
 			if((result = Util.ToString(ref emsSerialNoSizeS, emsSerialNoSize, 2, "emsSerialNoSize")).GetErrorType() != Error.None) {
@@ -366,7 +366,7 @@ namespace GarvaNor
 				+ targetIdS
 				+ testIdS
 				+ testKindIdS
-				+ testResulttS
+				+ testResultS
 				+ errorCodeS
 				+ testerProgramVerS
 				+ testerSequenceCheckCodeS

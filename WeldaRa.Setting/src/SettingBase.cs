@@ -116,14 +116,14 @@ namespace WeldaRa
             string[] fileNames = Directory.GetFiles( dir );
             foreach( String x in fileNames )
             {
-                string[] thernames = x.Split( sep );
+                string[] pathPieces = x.Split( sep );
                 // A file with no dot yields its folder name here, and the extension test below
                 // then rejects it.
-                string filePreNumberWithExtension = thernames[thernames.Length - 2]; //filename = Setting_***.xml
+                string filePreNumberWithExtension = pathPieces[pathPieces.Length - 2]; //filename = Setting_***.xml
                 if( filePreNumberWithExtension.StartsWith( prefix ) ) //filenameはSetting_で始まるか
                 {
                     filePreNumberWithExtension = filePreNumberWithExtension.Substring( prefix.Length ); //filenameを***.xmlの形にする
-                    string fileExtension = thernames[thernames.Length - 1]; //拡張子
+                    string fileExtension = pathPieces[pathPieces.Length - 1]; //拡張子
                     if( extension == fileExtension ) //extensionが拡張子ならば
                     {
                         int cnt = 0;

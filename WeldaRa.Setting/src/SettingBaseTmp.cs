@@ -113,12 +113,12 @@ namespace WeldaRa
             {
                 // The last two pieces after splitting on '.', '\\' and the platform's separator
                 // are the bare file name and its extension.
-                string[] thernames = x.Split( sep );
-                string filePreNumberWithExtension = thernames[thernames.Length - 2]; //filename = Setting_***.xml
+                string[] pathPieces = x.Split( sep );
+                string filePreNumberWithExtension = pathPieces[pathPieces.Length - 2]; //filename = Setting_***.xml
                 if( filePreNumberWithExtension.StartsWith( prefix ) ) //filenameはSetting_で始まるか
                 {
                     filePreNumberWithExtension = filePreNumberWithExtension.Substring( prefix.Length ); //filenameを***.xmlの形にする
-                    string fileExtension = thernames[thernames.Length - 1]; //拡張子
+                    string fileExtension = pathPieces[pathPieces.Length - 1]; //拡張子
                     if( extension == fileExtension ) //extensionが拡張子ならば
                     {
                         int cnt = 0;
