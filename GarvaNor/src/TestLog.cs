@@ -124,27 +124,27 @@ namespace GarvaNor
 				return new Result(Error.Uninitialized, "");
 			}
 
-			var tmpS1 = string.Empty;
-			var tmpS2 = string.Empty;
-			var tmpS3 = string.Empty;
-			var tmpS4 = string.Empty;
-			var tmpS5 = string.Empty;
-			var tmpS6 = string.Empty;
-			var tmpS7 = string.Empty;
-			var tmpS8 = string.Empty;
-			var tmpS9 = string.Empty;
-			var tmpS10 = string.Empty;
-			var tmpS11 = string.Empty;
-			var tmpS12 = string.Empty;
+			var packetIdS = string.Empty;
+			var retryCountS = string.Empty;
+			var targetIdS = string.Empty;
+			var serialNoSizeS = string.Empty;
+			var testIdS = string.Empty;
+			var testKindIdS = string.Empty;
+			var testResultS = string.Empty;
+			var errorCodeSizeS = string.Empty;
+			var programVerS = string.Empty;
+			var sequenceCheckCodeS = string.Empty;
+			var configurationCheckCodeS = string.Empty;
+			var jigNoS = string.Empty;
 			Result ret;
 			// The four fixed-width text fields are padded first and written back to the
 			// properties, so a later failure leaves them padded.
-			if ((ret = Util.PaddingString(ref tmpS9, programVer, 8, "programVer")).GetErrorType()==Error.None){
-                if ((ret = Util.PaddingString(ref tmpS10, sequenceCheckCode, 4, "sequenceCheckCode")).GetErrorType() == Error.None)
+			if ((ret = Util.PaddingString(ref programVerS, programVer, 8, "programVer")).GetErrorType()==Error.None){
+                if ((ret = Util.PaddingString(ref sequenceCheckCodeS, sequenceCheckCode, 4, "sequenceCheckCode")).GetErrorType() == Error.None)
                 {
-                    if ((ret = Util.PaddingString(ref tmpS11, configurationCheckCode, 4, "configurationCheckCode")).GetErrorType() == Error.None)
+                    if ((ret = Util.PaddingString(ref configurationCheckCodeS, configurationCheckCode, 4, "configurationCheckCode")).GetErrorType() == Error.None)
                     {
-                        if ((ret = Util.PaddingString(ref tmpS12, jigNo, 16, "jigNo")).GetErrorType() == Error.None){
+                        if ((ret = Util.PaddingString(ref jigNoS, jigNo, 16, "jigNo")).GetErrorType() == Error.None){
                             // Do nothing.
                         }
                         else{
@@ -164,10 +164,10 @@ namespace GarvaNor
 			}
 
 
-		    programVer           = tmpS9;
-			sequenceCheckCode    = tmpS10;
-			configurationCheckCode = tmpS11;
-			jigNo = tmpS12;
+		    programVer           = programVerS;
+			sequenceCheckCode    = sequenceCheckCodeS;
+			configurationCheckCode = configurationCheckCodeS;
+			jigNo = jigNoS;
 			// Checks the variable-length fields against their declared sizes before the sizes are
 			// written as two hex digits, so the reader can locate errorCode.
 			if ((ret = Util.CheckString(serialNo, serialNoSize, "serialNo")).GetErrorType() == Error.None)
@@ -180,14 +180,14 @@ namespace GarvaNor
 			  return ret;
 			}
 			
-			   if ((ret = Util.ToString(ref tmpS1, packetId, 2, "PacketId")).GetErrorType() == Error.None)
-                if ((ret = Util.ToString(ref tmpS2, retryCount, 1, "retryCount")).GetErrorType() == Error.None)
-                    if ((ret = Util.ToString(ref tmpS3, targetId, 2, "TargetId")).GetErrorType() == Error.None)
-                        if ((ret = Util.ToString(ref tmpS5, testId, 2, "TestId")).GetErrorType() == Error.None)
-                            if ((ret = Util.ToString(ref tmpS6, testKindId, 1, "testKindIdS")).GetErrorType() == Error.None)
-                                if ((ret = Util.ToString(ref tmpS7, testResult, 1, "testResult")).GetErrorType() == Error.None)
-                                    if ((ret = Util.ToString(ref tmpS4, serialNoSize, 2, "serialNoSize")).GetErrorType() == Error.None)
-                                        if ((ret = Util.ToString(ref tmpS8, errorCodeSize, 2, "ErrorCodeSize")).GetErrorType() == Error.None)
+			   if ((ret = Util.ToString(ref packetIdS, packetId, 2, "PacketId")).GetErrorType() == Error.None)
+                if ((ret = Util.ToString(ref retryCountS, retryCount, 1, "retryCount")).GetErrorType() == Error.None)
+                    if ((ret = Util.ToString(ref targetIdS, targetId, 2, "TargetId")).GetErrorType() == Error.None)
+                        if ((ret = Util.ToString(ref testIdS, testId, 2, "TestId")).GetErrorType() == Error.None)
+                            if ((ret = Util.ToString(ref testKindIdS, testKindId, 1, "testKindIdS")).GetErrorType() == Error.None)
+                                if ((ret = Util.ToString(ref testResultS, testResult, 1, "testResult")).GetErrorType() == Error.None)
+                                    if ((ret = Util.ToString(ref serialNoSizeS, serialNoSize, 2, "serialNoSize")).GetErrorType() == Error.None)
+                                        if ((ret = Util.ToString(ref errorCodeSizeS, errorCodeSize, 2, "ErrorCodeSize")).GetErrorType() == Error.None)
                                         {
                                             // Do nothing.
                                         }
@@ -220,8 +220,8 @@ namespace GarvaNor
 			// Layout: packetId(2) retry(1) target(2) test(2) kind(1) result(1) programVer(8)
 			// seqCode(4) confCode(4) jig(16) serialSize(2) serial errSize(2) errorCode. This is
 			// the order the offsets in SetEntryFromString follow.
-			mainDataString = tmpS1 + tmpS2 + tmpS3  +tmpS5  +tmpS6  +tmpS7+ programVer + 
-				sequenceCheckCode+configurationCheckCode +jigNo+tmpS4 + serialNo + tmpS8 + errorCode;
+			mainDataString = packetIdS + retryCountS + targetIdS  +testIdS  +testKindIdS  +testResultS+ programVer + 
+				sequenceCheckCode+configurationCheckCode +jigNo+serialNoSizeS + serialNo + errorCodeSizeS + errorCode;
 			return new Result(Error.None, "");
 		}
 

@@ -141,33 +141,33 @@ namespace GarvaNor
 				return new Result(Error.Uninitialized, "");
 			}
 
-			var tmpS1 = string.Empty;
-			var tmpS2 = string.Empty;
-			var tmpS3 = string.Empty;
-			var tmpS4 = string.Empty;
-			var tmpS5 = string.Empty;
-			var tmpS6 = string.Empty;
-			var tmpS7 = string.Empty;
-			var tmpS8 = string.Empty;
-			var tmpS9 = string.Empty;
-			var tmpS10 = string.Empty;
-			var tmpS11 = string.Empty;
-			var tmpS12 = string.Empty;
-			var tmpS13 = string.Empty;
-			var tmpS14 = string.Empty;
-			var tmpS15 = string.Empty;
-			var tmpS16 = string.Empty;
+			var packetIdS = string.Empty;
+			var retryCountS = string.Empty;
+			var targetIdS = string.Empty;
+			var emsSerialNoSizeS = string.Empty;
+			var testIdS = string.Empty;
+			var testKindIdS = string.Empty;
+			var testResultS = string.Empty;
+			var errorCodeSizeS = string.Empty;
+			var testerProgramVerS = string.Empty;
+			var testerSequenceCheckCodeS = string.Empty;
+			var testerConfigurationCheckCodeS = string.Empty;
+			var dutProgramVerS = string.Empty;
+			var dutSequenceCheckCodeS = string.Empty;
+			var dutConfigurationCheckCodeS = string.Empty;
+			var jigNoS = string.Empty;
+			var pelnonoSerialNoS = string.Empty;
 			Result ret;
 			// Eight fixed-width text fields padded in order, each stopping the build at its first
 			// failure. The padded values are written back before the size checks that follow.
-			if ((ret = Util.PaddingString(ref tmpS9, testerProgramVer, 8, "testerProgramVer")).GetErrorType() == Error.None)
-                if ((ret = Util.PaddingString(ref tmpS10, testerSequenceCheckCode, 4, "testerSequenceCheckCode")).GetErrorType() == Error.None)
-                    if ((ret = Util.PaddingString(ref tmpS11, testerConfigurationCheckCode, 4, "testerConfigurationCheckCode")).GetErrorType() == Error.None)
-                        if ((ret = Util.PaddingString(ref tmpS12, dutProgramVer, 8, "dutProgramVer")).GetErrorType() == Error.None)
-                            if ((ret = Util.PaddingString(ref tmpS13, dutSequenceCheckCode, 4, "dutSequenceCheckCode")).GetErrorType() == Error.None)
-                                if ((ret = Util.PaddingString(ref tmpS14, dutConfigurationCheckCode, 4, "dutConfigurationCheckCode")).GetErrorType() == Error.None)
-                                    if ((ret = Util.PaddingString(ref tmpS15, jigNo, 16, "jigNo")).GetErrorType() == Error.None)
-                                        if ((ret = Util.PaddingString(ref tmpS16, pelnonoSerialNo, 12, "pelnonoSerialNo")).GetErrorType() == Error.None)
+			if ((ret = Util.PaddingString(ref testerProgramVerS, testerProgramVer, 8, "testerProgramVer")).GetErrorType() == Error.None)
+                if ((ret = Util.PaddingString(ref testerSequenceCheckCodeS, testerSequenceCheckCode, 4, "testerSequenceCheckCode")).GetErrorType() == Error.None)
+                    if ((ret = Util.PaddingString(ref testerConfigurationCheckCodeS, testerConfigurationCheckCode, 4, "testerConfigurationCheckCode")).GetErrorType() == Error.None)
+                        if ((ret = Util.PaddingString(ref dutProgramVerS, dutProgramVer, 8, "dutProgramVer")).GetErrorType() == Error.None)
+                            if ((ret = Util.PaddingString(ref dutSequenceCheckCodeS, dutSequenceCheckCode, 4, "dutSequenceCheckCode")).GetErrorType() == Error.None)
+                                if ((ret = Util.PaddingString(ref dutConfigurationCheckCodeS, dutConfigurationCheckCode, 4, "dutConfigurationCheckCode")).GetErrorType() == Error.None)
+                                    if ((ret = Util.PaddingString(ref jigNoS, jigNo, 16, "jigNo")).GetErrorType() == Error.None)
+                                        if ((ret = Util.PaddingString(ref pelnonoSerialNoS, pelnonoSerialNo, 12, "pelnonoSerialNo")).GetErrorType() == Error.None)
                                         {
                                             // Do nothing.
                                         }
@@ -197,14 +197,14 @@ namespace GarvaNor
 			}
 
 
-		    testerProgramVer           = tmpS9;
-			testerSequenceCheckCode    = tmpS10;
-			testerConfigurationCheckCode = tmpS11;
-			dutProgramVer           = tmpS12;
-			dutSequenceCheckCode    = tmpS13;
-			dutConfigurationCheckCode = tmpS14;
-			jigNo = tmpS15;
-			pelnonoSerialNo = tmpS16;
+		    testerProgramVer           = testerProgramVerS;
+			testerSequenceCheckCode    = testerSequenceCheckCodeS;
+			testerConfigurationCheckCode = testerConfigurationCheckCodeS;
+			dutProgramVer           = dutProgramVerS;
+			dutSequenceCheckCode    = dutSequenceCheckCodeS;
+			dutConfigurationCheckCode = dutConfigurationCheckCodeS;
+			jigNo = jigNoS;
+			pelnonoSerialNo = pelnonoSerialNoS;
 			// Checks emsSerialNo and errorCode against their declared sizes, which are then
 			// written as two hex digits each. A mismatch would shift every offset the parser
 			// reads.
@@ -218,14 +218,14 @@ namespace GarvaNor
 			  return ret;
 			}
 			
-			   if ((ret = Util.ToString(ref tmpS1, packetId, 2, "PacketId")).GetErrorType() == Error.None)
-                if ((ret = Util.ToString(ref tmpS2, retryCount, 1, "retryCount")).GetErrorType() == Error.None)
-                    if ((ret = Util.ToString(ref tmpS3, targetId, 2, "TargetId")).GetErrorType() == Error.None)
-                        if ((ret = Util.ToString(ref tmpS5, testId, 2, "TestId")).GetErrorType() == Error.None)
-                            if ((ret = Util.ToString(ref tmpS6, testKindId, 1, "testKindIdS")).GetErrorType() == Error.None)
-                                if ((ret = Util.ToString(ref tmpS7, testResult, 1, "testResult")).GetErrorType() == Error.None)
-                                    if ((ret = Util.ToString(ref tmpS4, emsSerialNoSize, 2, "emsSerialNoSize")).GetErrorType() == Error.None)
-                                        if ((ret = Util.ToString(ref tmpS8, errorCodeSize, 2, "ErrorCodeSize")).GetErrorType() == Error.None)
+			   if ((ret = Util.ToString(ref packetIdS, packetId, 2, "PacketId")).GetErrorType() == Error.None)
+                if ((ret = Util.ToString(ref retryCountS, retryCount, 1, "retryCount")).GetErrorType() == Error.None)
+                    if ((ret = Util.ToString(ref targetIdS, targetId, 2, "TargetId")).GetErrorType() == Error.None)
+                        if ((ret = Util.ToString(ref testIdS, testId, 2, "TestId")).GetErrorType() == Error.None)
+                            if ((ret = Util.ToString(ref testKindIdS, testKindId, 1, "testKindIdS")).GetErrorType() == Error.None)
+                                if ((ret = Util.ToString(ref testResultS, testResult, 1, "testResult")).GetErrorType() == Error.None)
+                                    if ((ret = Util.ToString(ref emsSerialNoSizeS, emsSerialNoSize, 2, "emsSerialNoSize")).GetErrorType() == Error.None)
+                                        if ((ret = Util.ToString(ref errorCodeSizeS, errorCodeSize, 2, "ErrorCodeSize")).GetErrorType() == Error.None)
                                         {
                                             // Do nothing.
                                         }
@@ -257,10 +257,10 @@ namespace GarvaNor
 			// Layout: header 9 chars, tester ver/seq/conf 8+4+4 at 9, dut ver/seq/conf 8+4+4 at
 			// 25, jig 16 at 41, serial 12 at 57, emsSize(2) at 69, emsSerialNo, errSize(2),
 			// errorCode.
-			mainDataString = tmpS1+ tmpS2 + tmpS3  +tmpS5  +tmpS6  +tmpS7+ 
+			mainDataString = packetIdS+ retryCountS + targetIdS  +testIdS  +testKindIdS  +testResultS+ 
 				testerProgramVer + testerSequenceCheckCode+testerConfigurationCheckCode
 				+dutProgramVer + dutSequenceCheckCode+dutConfigurationCheckCode+jigNo+pelnonoSerialNo
-				+tmpS4+emsSerialNo + tmpS8 + errorCode;
+				+emsSerialNoSizeS+emsSerialNo + errorCodeSizeS + errorCode;
 			return new Result(Error.None, "");
 		}
 
