@@ -176,8 +176,8 @@ namespace WeldaRa
             {
                 // (1.5) サイズ長エラー時
                 string replyerrormsg_ts = "";
-                // The id and retry fields cannot be read from a packet of the wrong size, so Empty is
-                // sent in their place.
+                // The id and retry fields cannot be read from a packet of the wrong size, so Empty
+                // is sent in their place.
                 this.reply(
                     out replyerrormsg_ts, GarvaNor.DataFormat.Empty, GarvaNor.DataFormat.Empty,
                     GarvaNor.Reply.Retry
